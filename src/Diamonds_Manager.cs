@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Scatters collectible diamonds across the floor in single-player, and in multiplayer builds one
+/// diamond per server entry keyed by its ID.
+/// </summary>
+public class Diamonds_Manager : MonoBehaviour
+{
+	private bool isMulti;
+
+	private GameObject DiamondsParent;
+
+	private GameValues_Manager gameValues_Manager;
+
+	public Dictionary<string, MPDiamondLogic> MPDiamondsLogic = new Dictionary<string, MPDiamondLogic>();
+
+	[Header("Values")]
+	public GameObject Diamond;
+
+	public GameObject MPDiamond;
+
+	public int startDiamond;
+
+	private void Awake()
+	{
+		DiamondsParent = new GameObject("Diamonds Parent");
+		// Only the scene name decides the mode; renaming the multiplayer scene would make it
+		// scatter local diamonds too.
+		isMulti = SceneManager.GetActiveScene().name.Equals("MultiplayerScene");
+		gameValues_Manager = GameObject.FindWithTag("GameValues_Manager").GetComponent<GameValues_Manager>();
+		if (!isMulti)
+		{
+			InitDiamonds();
+		}
+	}
+
+	private void InitDiamonds()
+	{
+		// This second parent holds the local diamonds, so DiamondsParent only ever holds
+		// multiplayer ones.
+		GameObject gameObject = new GameObject("Diamonds Parent");
+		GameObject[] array = new GameObject[startDiamond];
+		for (int i = 0; i < startDiamond; i++)
+		{
+			GameObject gameObject2 = Object.Instantiate(Diamond);
+			gameObject2.name = "Diamond_" + i;
+			gameObject2.transform.SetParent(gameObject.transform);
+			gameObject2.SetActive(false);
+			array[i] = gameObject2;
+		}
+		// Diamonds are placed only after all are created, so each placement's box check sees the
+		// ones already placed.
+		for (int j = 0; j < startDiamond; j++)
+		{
+			SetDiamond(array[j]);
+		}
+	}
+
+	/// <summary>
+	/// Retries with a new random spot until a 6-unit box at the spot overlaps nothing on spawnMask;
+	/// it recurses with no limit, so a crowded floor can overflow the stack.
+	/// </summary>
+	public void SetDiamond(GameObject diamond)
+	{
+		float x = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
+		// Height is kept from the prefab; only x and z are randomised within the spawn bounds.
+		float y = diamond.transform.position.y;
+		float z = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
+		diamond.transform.position = new Vector3(x, y, z);
+		if (Physics.CheckBox(diamond.transform.position, Vector3.one * 3f, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide))
+		{
+			SetDiamond(diamond);
+		}
+		else
+		{
+			diamond.SetActive(true);
+		}
+	}
+
+	public void MPInitDiamonds(ServerDiamond Diamonds)
+	{
+		GameObject gameObject = Object.Instantiate(MPDiamond);
+		gameObject.name = Diamonds.ID + string.Empty;
+		gameObject.transform.SetParent(DiamondsParent.transform);
+		// Add throws on a duplicate ID, so each server diamond may arrive only once.
+		MPDiamondsLogic.Add(gameObject.name, gameObject.GetComponent<MPDiamondLogic>());
+		MPDiamondsLogic[gameObject.name].serverDiamond = Diamonds;
+		MPDiamondsLogic[gameObject.name].InitSetPosition();
+	}
+}
