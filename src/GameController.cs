@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Advertisements;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

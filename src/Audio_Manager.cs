@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Audio_Manager : MonoBehaviour
+{
+	[Header("Sounds")]
+	public AudioSource upgradeSound;
+
+	public void Upgrade()
+	{
+		upgradeSound.Play();
+	}
+}

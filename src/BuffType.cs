@@ -1,0 +1,6 @@
+/// <summary>
+/// The kind of a buff (BuffInfo.type).
+/// </summary>
+public enum BuffType
+{
+}

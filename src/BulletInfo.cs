@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BulletInfo : MonoBehaviour
+{
+	[HideInInspector]
+	public int ID;
+}

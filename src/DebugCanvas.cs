@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class DebugCanvas
+{
+	public static void Log(string message)
+	{
+		Debug.Log(message);
+	}
+}

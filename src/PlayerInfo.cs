@@ -1,0 +1,9 @@
+/// <summary>
+/// Another player in the room.
+/// </summary>
+public class PlayerInfo
+{
+	public AllReferencesManager referencesManager;
+
+	public string displayName;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerMovement : MonoBehaviour
+{
+	[HideInInspector]
+	public string displayName;
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// The upgradable stats, in the order of their bars.
+/// </summary>
+public enum UpgradeType
+{
+	MaxHealth,
+	HealthRegen,
+	BodyDamage,
+	BulletSpeed,
+	BulletDamage,
+	Reload,
+	MovementSpeed,
+	Penetration
+}
