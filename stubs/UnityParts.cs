@@ -113,6 +113,11 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name;
+
+		public UnityEngine.GameObject[] GetRootGameObjects()
+		{
+			return UnityEngine.Engine.objects.FindAll(o => o.transform.parent == null).ToArray();
+		}
 	}
 
 	public static class SceneManager
