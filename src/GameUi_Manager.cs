@@ -163,7 +163,7 @@ public class GameUi_Manager : MonoBehaviour
 		float duration = 0.5f;
 		// This hides every upgrade and buff button; the Open*Buttons callers then enable only the
 		// ones they fill.
-		game_Gui.upgradeCanvasGroup.transform.DOKill();
+		game_Gui.upgradeCanvasGroup.DOKill();
 		game_Gui.upgradeCanvasGroup.interactable = true;
 		game_Gui.upgradeCanvasGroup.DOFade(1f, duration).SetEase(Ease.OutCirc);
 		for (int i = 0; i < game_Gui.UpgradeButtons.Length; i++)
@@ -179,14 +179,14 @@ public class GameUi_Manager : MonoBehaviour
 	public void CloseUpgradePanel()
 	{
 		float duration = 0.5f;
-		game_Gui.upgradeCanvasGroup.transform.DOKill();
+		game_Gui.upgradeCanvasGroup.DOKill();
 		game_Gui.upgradeCanvasGroup.interactable = false;
 		game_Gui.upgradeCanvasGroup.DOFade(0f, duration).SetEase(Ease.OutCirc);
 	}
 
 	public void ResetUpgradePanel()
 	{
-		game_Gui.upgradeCanvasGroup.transform.DOKill();
+		game_Gui.upgradeCanvasGroup.DOKill();
 		game_Gui.upgradeCanvasGroup.interactable = false;
 		game_Gui.upgradeCanvasGroup.alpha = 0f;
 	}

@@ -50,4 +50,16 @@ public class PopUpTests
 		NPBinding.UI.Press("Update Now");
 		Assert.Single(Application.openedURLs);
 	}
+
+	[Fact]
+	public void ClosingTheConnectScreenEndsTheConnection()
+	{
+		GameScene scene = Scenes.Single();
+		NetworkUtils.connection.Connect("localhost", 9933);
+		scene.gameUi_Manager.OpenConnectScreen();
+		Assert.True(scene.game_Gui.connectScreen.activeSelf);
+		scene.game_Gui.closeConnect_Btn.onClick.Invoke();
+		Assert.False(NetworkUtils.connection.IsConnected);
+		Assert.False(scene.game_Gui.connectScreen.activeSelf);
+	}
 }

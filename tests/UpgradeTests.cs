@@ -69,6 +69,18 @@ public class UpgradeTests
 	}
 
 	[Fact]
+	public void AResetDuringTheFadeInLeavesThePanelHidden()
+	{
+		GameScene scene = Scenes.Single();
+		scene.gameUi_Manager.OpenBuffsButtons(scene.gameController.GetAvailableBuffs());
+		Engine.RunFrames(2);
+		scene.gameUi_Manager.ResetUpgradePanel();
+		Engine.RunFrames(12);
+		Assert.Equal(0f, scene.game_Gui.upgradeCanvasGroup.alpha);
+		Assert.False(scene.game_Gui.upgradeCanvasGroup.interactable);
+	}
+
+	[Fact]
 	public void LevelUpPanelTogglesBetweenItsStartAndTheTop()
 	{
 		GameScene scene = Scenes.Single();
