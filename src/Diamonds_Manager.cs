@@ -60,23 +60,20 @@ public class Diamonds_Manager : MonoBehaviour
 
 	/// <summary>
 	/// Retries with a new random spot until a 6-unit box at the spot overlaps nothing on spawnMask;
-	/// it recurses with no limit, so a crowded floor can overflow the stack.
+	/// it loops with no limit, so a floor with no free spot never returns.
 	/// </summary>
 	public void SetDiamond(GameObject diamond)
 	{
-		float x = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
-		// Height is kept from the prefab; only x and z are randomised within the spawn bounds.
-		float y = diamond.transform.position.y;
-		float z = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
-		diamond.transform.position = new Vector3(x, y, z);
-		if (Physics.CheckBox(diamond.transform.position, Vector3.one * 3f, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide))
+		do
 		{
-			SetDiamond(diamond);
+			float x = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
+			// Height is kept from the prefab; only x and z are randomised within the spawn bounds.
+			float y = diamond.transform.position.y;
+			float z = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
+			diamond.transform.position = new Vector3(x, y, z);
 		}
-		else
-		{
-			diamond.SetActive(true);
-		}
+		while (Physics.CheckBox(diamond.transform.position, Vector3.one * 3f, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide));
+		diamond.SetActive(true);
 	}
 
 	public void MPInitDiamonds(ServerDiamond Diamonds)

@@ -61,11 +61,9 @@ public class Particles_Manager : MonoBehaviour
 	public void PlayLoseParticle(Vector3 position)
 	{
 		bool flag = true;
-		// Only 5 random tries, so an idle system can be missed even when one exists; the same slot
-		// may be tried twice.
-		for (int i = 0; i < 5; i++)
+		// Every slot is checked in order, so an idle system is always found if one exists.
+		for (int num = 0; num < LoseParticlesValues.Length; num++)
 		{
-			int num = Random.Range(0, LoseParticlesValues.Length);
 			if (!LoseParticlesValues[num].thisParticle.IsAlive())
 			{
 				LoseParticlesValues[num].thisGO.SetActive(true);
@@ -93,9 +91,8 @@ public class Particles_Manager : MonoBehaviour
 	public void PlayShapeParticle(Vector3 position, Color32 color)
 	{
 		bool flag = true;
-		for (int i = 0; i < 5; i++)
+		for (int num = 0; num < ShapeParticlesValues.Length; num++)
 		{
-			int num = Random.Range(0, ShapeParticlesValues.Length);
 			if (!ShapeParticlesValues[num].thisParticle.IsAlive())
 			{
 				// Colour is set before Play so the new particles take it.
@@ -124,7 +121,7 @@ public class Particles_Manager : MonoBehaviour
 	public void PlayDiamondParticle(Vector3 position)
 	{
 		bool flag = true;
-		// Unlike the other two, this checks every slot in order, so it always finds an idle one if
+		// Like the other two, this checks every slot in order, so it always finds an idle one if
 		// any exists.
 		for (int i = 0; i < DiamondParticleValues.Length; i++)
 		{

@@ -18,6 +18,7 @@ public class Protection_Manager : MonoBehaviour
 	public void StartProtection()
 	{
 		isProtected = true;
+		StopCoroutine("NeverDieTextAnimation_CR");
 		neverDieParticle.Play();
 		neverDieText.color = Color.white;
 		neverDieText.gameObject.SetActive(true);

@@ -136,20 +136,17 @@ public class Shapes_Manager : MonoBehaviour {
     public void SetShape(GameObject shape) {
         // Bounds are taken as half-extents, so x and z range symmetrically around the world
         // origin, and height is fixed at heightSpawn.
-        float i = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
-        float k = Random.Range(-gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
-        shape.transform.position = new Vector3(i, gameValues_Manager.heightSpawn, k);
+        do {
+            float i = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
+            float k = Random.Range(-gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
+            shape.transform.position = new Vector3(i, gameValues_Manager.heightSpawn, k);
 
 
-        // Each attempt tests a 6×6×6 box (half-extents 3) around the candidate spot against
-        // spawnMask, triggers included. On a hit it retries by recursion with no limit, so a level
-        // with no free spot never returns.
-        if (Physics.CheckBox(shape.transform.position, Vector3.one*3f, Quaternion.identity, (int)gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide)) {
-            SetShape(shape);
-        }
-        else {
-            shape.SetActive(true);
-        }
+            // Each attempt tests a 6×6×6 box (half-extents 3) around the candidate spot against
+            // spawnMask, triggers included. On a hit it retries in this loop with no limit, so a
+            // level with no free spot never returns.
+        } while (Physics.CheckBox(shape.transform.position, Vector3.one*3f, Quaternion.identity, (int)gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide));
+        shape.SetActive(true);
     }
 
     /// <summary>

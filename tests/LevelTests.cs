@@ -76,6 +76,25 @@ public class LevelTests
 				Assert.True(System.Math.Abs(spots[i].x - spots[j].x) > 4f || System.Math.Abs(spots[i].z - spots[j].z) > 4f);
 			}
 		}
+
+		// A crowded floor: only a strip about 0.002 wide along two edges is free, so placing takes
+		// thousands of tries, on a small stack.
+		GameObject blocker = new GameObject("Blocker");
+		blocker.layer = 30;
+		blocker.transform.localScale = new Vector3(200f, 1f, 200f);
+		blocker.transform.position = new Vector3(-54.002f, 0f, -54.002f);
+		scene.gameValues_Manager.spawnMask = 1 << 30;
+		GameObject shape = shapes[0], diamond = diamonds[0];
+		shape.SetActive(false);
+		diamond.SetActive(false);
+		System.Threading.Thread thread = new System.Threading.Thread(() =>
+		{
+			scene.shapes_Manager.SetShape(shape);
+			scene.diamonds_Manager.SetDiamond(diamond);
+		}, 256 * 1024);
+		thread.Start();
+		thread.Join();
+		Assert.All(new[] { shape, diamond }, o => Assert.True(o.activeSelf && System.Math.Max(o.transform.position.x, o.transform.position.z) > 48.99f));
 	}
 
 	[Fact]
