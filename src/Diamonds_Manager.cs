@@ -40,21 +40,21 @@ public class Diamonds_Manager : MonoBehaviour
 	{
 		// This second parent holds the local diamonds, so DiamondsParent only ever holds
 		// multiplayer ones.
-		GameObject gameObject = new GameObject("Diamonds Parent");
-		GameObject[] array = new GameObject[startDiamond];
+		GameObject localDiamondsParent = new GameObject("Diamonds Parent");
+		GameObject[] diamonds = new GameObject[startDiamond];
 		for (int i = 0; i < startDiamond; i++)
 		{
-			GameObject gameObject2 = Object.Instantiate(Diamond);
-			gameObject2.name = "Diamond_" + i;
-			gameObject2.transform.SetParent(gameObject.transform);
-			gameObject2.SetActive(false);
-			array[i] = gameObject2;
+			GameObject diamond = Instantiate(Diamond);
+			diamond.name = "Diamond_" + i;
+			diamond.transform.SetParent(localDiamondsParent.transform);
+			diamond.SetActive(false);
+			diamonds[i] = diamond;
 		}
 		// Diamonds are placed only after all are created, so each placement's box check sees the
 		// ones already placed.
 		for (int j = 0; j < startDiamond; j++)
 		{
-			SetDiamond(array[j]);
+			SetDiamond(diamonds[j]);
 		}
 	}
 
@@ -66,24 +66,24 @@ public class Diamonds_Manager : MonoBehaviour
 	{
 		do
 		{
-			float x = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
+			float x = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
 			// Height is kept from the prefab; only x and z are randomised within the spawn bounds.
 			float y = diamond.transform.position.y;
-			float z = Random.Range(0f - gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
+			float z = Random.Range(-gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
 			diamond.transform.position = new Vector3(x, y, z);
 		}
 		while (Physics.CheckBox(diamond.transform.position, Vector3.one * 3f, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide));
 		diamond.SetActive(true);
 	}
 
-	public void MPInitDiamonds(ServerDiamond Diamonds)
+	public void MPInitDiamonds(ServerDiamond serverDiamond)
 	{
-		GameObject gameObject = Object.Instantiate(MPDiamond);
-		gameObject.name = Diamonds.ID + string.Empty;
-		gameObject.transform.SetParent(DiamondsParent.transform);
+		GameObject diamond = Instantiate(MPDiamond);
+		diamond.name = serverDiamond.ID + string.Empty;
+		diamond.transform.SetParent(DiamondsParent.transform);
 		// Add throws on a duplicate ID, so each server diamond may arrive only once.
-		MPDiamondsLogic.Add(gameObject.name, gameObject.GetComponent<MPDiamondLogic>());
-		MPDiamondsLogic[gameObject.name].serverDiamond = Diamonds;
-		MPDiamondsLogic[gameObject.name].InitSetPosition();
+		MPDiamondsLogic.Add(diamond.name, diamond.GetComponent<MPDiamondLogic>());
+		MPDiamondsLogic[diamond.name].serverDiamond = serverDiamond;
+		MPDiamondsLogic[diamond.name].InitSetPosition();
 	}
 }

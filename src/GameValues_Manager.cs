@@ -57,8 +57,8 @@ public class GameValues_Manager : MonoBehaviour
 	public bool SetPlayer(GameObject player)
 	{
 		playerMovement = player.GetComponent<PlayerMovement>();
-		float x = Random.Range(0f - ReturnLevelBounds().x, ReturnLevelBounds().x);
-		float z = Random.Range(0f - ReturnLevelBounds().z, ReturnLevelBounds().z);
+		float x = Random.Range(-ReturnLevelBounds().x, ReturnLevelBounds().x);
+		float z = Random.Range(-ReturnLevelBounds().z, ReturnLevelBounds().z);
 		player.transform.position = new Vector3(x, heightSpawn, z);
 		if (Physics.CheckBox(player.transform.position, Vector3.one * 5f, Quaternion.identity, spawnMask, QueryTriggerInteraction.Collide))
 		{
@@ -76,40 +76,40 @@ public class GameValues_Manager : MonoBehaviour
 	{
 		// Extra length on the side walls, 2 at each end, covering the corners where they meet the
 		// top and bottom walls.
-		float num = 4f;
+		float cornerOverlap = 4f;
 		floor.localScale = new Vector3(floorSize, floorSize, 1f);
-		MeshRenderer component = floor.GetComponent<MeshRenderer>();
-		Bounds = component.bounds.extents;
+		MeshRenderer floorRenderer = floor.GetComponent<MeshRenderer>();
+		Bounds = floorRenderer.bounds.extents;
 		// Spawn area is the floor's half-size minus 1 unit on x and z, e.g. extents 50 give spawn
 		// range -49..49.
 		SpawnBounds = Bounds - new Vector3(offset, 0f, offset);
 		LevelSize = new Vector3(floorSize, 0f, floorSize);
-		GameObject gameObject = Object.Instantiate(wall);
-		gameObject.name = "Left Wall";
-		gameObject.transform.SetParent(floor.transform.parent);
-		gameObject.transform.localScale = new Vector3(2f, 1f, LevelSize.z + num);
+		GameObject leftWall = Instantiate(wall);
+		leftWall.name = "Left Wall";
+		leftWall.transform.SetParent(floor.transform.parent);
+		leftWall.transform.localScale = new Vector3(2f, 1f, LevelSize.z + cornerOverlap);
 		// Each wall is 2 units thick and set so its inner face lies on the floor edge: centre at
 		// extent plus half its thickness.
-		gameObject.transform.position = new Vector3(0f - Bounds.x - gameObject.transform.localScale.x / 2f, 0f, 0f);
-		gameObject.transform.Find("Quad_Left").gameObject.SetActive(true);
-		GameObject gameObject2 = Object.Instantiate(wall);
-		gameObject2.name = "Right Wall";
-		gameObject2.transform.SetParent(floor.transform.parent);
-		gameObject2.transform.localScale = new Vector3(2f, 1f, LevelSize.z + num);
-		gameObject2.transform.position = new Vector3(Bounds.x + gameObject2.transform.localScale.x / 2f, 0f, 0f);
-		gameObject2.transform.Find("Quad_Right").gameObject.SetActive(true);
-		GameObject gameObject3 = Object.Instantiate(wall);
-		gameObject3.name = "Top Wall";
-		gameObject3.transform.SetParent(floor.transform.parent);
-		gameObject3.transform.localScale = new Vector3(LevelSize.x, 1f, 2f);
-		gameObject3.transform.position = new Vector3(0f, 0f, Bounds.z + gameObject3.transform.localScale.z / 2f);
-		gameObject3.transform.Find("Quad_Top").gameObject.SetActive(true);
-		GameObject gameObject4 = Object.Instantiate(wall);
-		gameObject4.name = "Bottom Wall";
-		gameObject4.transform.SetParent(floor.transform.parent);
-		gameObject4.transform.localScale = new Vector3(LevelSize.x, 1f, 2f);
-		gameObject4.transform.position = new Vector3(0f, 0f, (0f - Bounds.z) - gameObject4.transform.localScale.z / 2f);
-		gameObject4.transform.Find("Quad_Bottom").gameObject.SetActive(true);
+		leftWall.transform.position = new Vector3(-Bounds.x - leftWall.transform.localScale.x / 2f, 0f, 0f);
+		leftWall.transform.Find("Quad_Left").gameObject.SetActive(true);
+		GameObject rightWall = Instantiate(wall);
+		rightWall.name = "Right Wall";
+		rightWall.transform.SetParent(floor.transform.parent);
+		rightWall.transform.localScale = new Vector3(2f, 1f, LevelSize.z + cornerOverlap);
+		rightWall.transform.position = new Vector3(Bounds.x + rightWall.transform.localScale.x / 2f, 0f, 0f);
+		rightWall.transform.Find("Quad_Right").gameObject.SetActive(true);
+		GameObject topWall = Instantiate(wall);
+		topWall.name = "Top Wall";
+		topWall.transform.SetParent(floor.transform.parent);
+		topWall.transform.localScale = new Vector3(LevelSize.x, 1f, 2f);
+		topWall.transform.position = new Vector3(0f, 0f, Bounds.z + topWall.transform.localScale.z / 2f);
+		topWall.transform.Find("Quad_Top").gameObject.SetActive(true);
+		GameObject bottomWall = Instantiate(wall);
+		bottomWall.name = "Bottom Wall";
+		bottomWall.transform.SetParent(floor.transform.parent);
+		bottomWall.transform.localScale = new Vector3(LevelSize.x, 1f, 2f);
+		bottomWall.transform.position = new Vector3(0f, 0f, -Bounds.z - bottomWall.transform.localScale.z / 2f);
+		bottomWall.transform.Find("Quad_Bottom").gameObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -122,8 +122,8 @@ public class GameValues_Manager : MonoBehaviour
 		{
 			Names.Add(previousName);
 		}
-		string text = Names[Random.Range(0, Names.Count)];
-		Names.Remove(text);
-		return text;
+		string newName = Names[Random.Range(0, Names.Count)];
+		Names.Remove(newName);
+		return newName;
 	}
 }
