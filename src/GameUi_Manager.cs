@@ -49,12 +49,12 @@ public class GameUi_Manager : MonoBehaviour
 		}
 		for (int j = 0; j < game_Gui.BuffsButtons.Length; j++)
 		{
-			int index2 = j;
+			int index = j;
 			game_Gui.BuffsButtons[j].btn.onClick.AddListener(delegate
 			{
 				CloseUpgradePanel();
 				audio_Manager.Upgrade();
-				gameController.playerReferencesManager.upgradeManager.SetBuff(game_Gui.BuffsButtons[index2].baseBuff);
+				gameController.playerReferencesManager.upgradeManager.SetBuff(game_Gui.BuffsButtons[index].baseBuff);
 			});
 		}
 		game_Gui.levelUpPanel_Btn.onClick.AddListener(delegate
@@ -62,7 +62,7 @@ public class GameUi_Manager : MonoBehaviour
 			LevelUpPanelAnimation();
 		});
 		// The close button is optional in the scene and is wired only when assigned.
-		if ((bool)game_Gui.closeConnect_Btn)
+		if (game_Gui.closeConnect_Btn)
 		{
 			game_Gui.closeConnect_Btn.onClick.AddListener(delegate
 			{
@@ -100,39 +100,39 @@ public class GameUi_Manager : MonoBehaviour
 
 	public void LevelUpPanelAnimation()
 	{
-		float num = 0.5f;
+		float duration = 0.5f;
 		// Toggles the level-up panel between its start and off-screen top positions; killing the
 		// running tween first stops two moves fighting.
 		if (stateClose)
 		{
 			game_Gui.levelUpPanelRect.DOKill();
-			game_Gui.levelUpPanelRect.DOLocalMove(game_Gui.StartPosition, num).SetEase(Ease.OutCirc);
+			game_Gui.levelUpPanelRect.DOLocalMove(game_Gui.StartPosition, duration).SetEase(Ease.OutCirc);
 			stateClose = false;
 		}
 		else
 		{
 			game_Gui.levelUpPanelRect.DOKill();
-			game_Gui.levelUpPanelRect.DOLocalMove(game_Gui.TopOutPosition, num).SetEase(Ease.OutCirc);
+			game_Gui.levelUpPanelRect.DOLocalMove(game_Gui.TopOutPosition, duration).SetEase(Ease.OutCirc);
 			stateClose = true;
 		}
 	}
 
 	public void OpenBuffsButtons(BuffInfo[] buffs)
 	{
-		int num = buffs.Length;
+		int count = buffs.Length;
 		OpenUpgradePanelAnimation();
 		// Buttons are centred as a row with 10 units between them; e.g. width 100 and 3 buffs give
 		// a span of 220, so x = -110, 0, 110.
-		float x = game_Gui.BuffsButtons[0].btnRect.rect.size.x;
-		float num2 = 10f;
-		float num3 = x * (float)(num - 1) + num2 * (float)(num - 1);
+		float width = game_Gui.BuffsButtons[0].btnRect.rect.size.x;
+		float spacing = 10f;
+		float span = width * (count - 1) + spacing * (count - 1);
 		// buffs may not be longer than BuffsButtons, and index 0 must exist even for an empty
 		// list.
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
-			float x2 = (0f - num3) / 2f + (float)i * (x + num2);
+			float x = -span / 2f + i * (width + spacing);
 			game_Gui.BuffsButtons[i].btn.gameObject.SetActive(true);
-			game_Gui.BuffsButtons[i].btnRect.localPosition = new Vector3(x2, 0f, 0f);
+			game_Gui.BuffsButtons[i].btnRect.localPosition = new Vector3(x, 0f, 0f);
 			game_Gui.BuffsButtons[i].btnImg.sprite = buffs[i].sprite;
 			game_Gui.BuffsButtons[i].btnText.text = buffs[i].title;
 			game_Gui.BuffsButtons[i].baseBuff = buffs[i];
@@ -141,17 +141,17 @@ public class GameUi_Manager : MonoBehaviour
 
 	public void OpenUpgradesButtons(BaseUpgrade[] upgradesList)
 	{
-		int num = upgradesList.Length;
+		int count = upgradesList.Length;
 		OpenUpgradePanelAnimation();
-		float x = game_Gui.UpgradeButtons[0].btnRect.rect.size.x;
-		float num2 = 10f;
-		float num3 = x * (float)(num - 1) + num2 * (float)(num - 1);
+		float width = game_Gui.UpgradeButtons[0].btnRect.rect.size.x;
+		float spacing = 10f;
+		float span = width * (count - 1) + spacing * (count - 1);
 		// Same centred layout as the buff row; upgradesList may not be longer than UpgradeButtons.
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
-			float x2 = (0f - num3) / 2f + (float)i * (x + num2);
+			float x = -span / 2f + i * (width + spacing);
 			game_Gui.UpgradeButtons[i].btn.gameObject.SetActive(true);
-			game_Gui.UpgradeButtons[i].btnRect.localPosition = new Vector3(x2, 0f, 0f);
+			game_Gui.UpgradeButtons[i].btnRect.localPosition = new Vector3(x, 0f, 0f);
 			game_Gui.UpgradeButtons[i].btnImg.sprite = upgradesList[i].sprite;
 			game_Gui.UpgradeButtons[i].btnText.text = upgradesList[i].title;
 			game_Gui.UpgradeButtons[i].baseUpgrade = upgradesList[i];
