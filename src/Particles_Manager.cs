@@ -42,38 +42,38 @@ public class Particles_Manager : MonoBehaviour
 		}
 		for (int j = 0; j < ShapeParticles.Length; j++)
 		{
-			ParticlesValues particlesValues2 = new ParticlesValues();
-			particlesValues2.thisGO = ShapeParticles[j];
-			particlesValues2.thisTransform = ShapeParticles[j].transform;
-			particlesValues2.thisParticle = ShapeParticles[j].GetComponent<ParticleSystem>();
-			ShapeParticlesValues[j] = particlesValues2;
+			ParticlesValues particlesValues = new ParticlesValues();
+			particlesValues.thisGO = ShapeParticles[j];
+			particlesValues.thisTransform = ShapeParticles[j].transform;
+			particlesValues.thisParticle = ShapeParticles[j].GetComponent<ParticleSystem>();
+			ShapeParticlesValues[j] = particlesValues;
 		}
 		for (int k = 0; k < DiamondParticles.Length; k++)
 		{
-			ParticlesValues particlesValues3 = new ParticlesValues();
-			particlesValues3.thisGO = DiamondParticles[k];
-			particlesValues3.thisTransform = DiamondParticles[k].transform;
-			particlesValues3.thisParticle = DiamondParticles[k].GetComponent<ParticleSystem>();
-			DiamondParticleValues[k] = particlesValues3;
+			ParticlesValues particlesValues = new ParticlesValues();
+			particlesValues.thisGO = DiamondParticles[k];
+			particlesValues.thisTransform = DiamondParticles[k].transform;
+			particlesValues.thisParticle = DiamondParticles[k].GetComponent<ParticleSystem>();
+			DiamondParticleValues[k] = particlesValues;
 		}
 	}
 
 	public void PlayLoseParticle(Vector3 position)
 	{
-		bool flag = true;
+		bool allBusy = true;
 		// Every slot is checked in order, so an idle system is always found if one exists.
-		for (int num = 0; num < LoseParticlesValues.Length; num++)
+		for (int i = 0; i < LoseParticlesValues.Length; i++)
 		{
-			if (!LoseParticlesValues[num].thisParticle.IsAlive())
+			if (!LoseParticlesValues[i].thisParticle.IsAlive())
 			{
-				LoseParticlesValues[num].thisGO.SetActive(true);
-				LoseParticlesValues[num].thisTransform.position = position;
-				LoseParticlesValues[num].thisParticle.Play();
-				flag = false;
+				LoseParticlesValues[i].thisGO.SetActive(true);
+				LoseParticlesValues[i].thisTransform.position = position;
+				LoseParticlesValues[i].thisParticle.Play();
+				allBusy = false;
 				break;
 			}
 		}
-		if (!flag)
+		if (!allBusy)
 		{
 			return;
 		}
@@ -90,21 +90,21 @@ public class Particles_Manager : MonoBehaviour
 
 	public void PlayShapeParticle(Vector3 position, Color32 color)
 	{
-		bool flag = true;
-		for (int num = 0; num < ShapeParticlesValues.Length; num++)
+		bool allBusy = true;
+		for (int i = 0; i < ShapeParticlesValues.Length; i++)
 		{
-			if (!ShapeParticlesValues[num].thisParticle.IsAlive())
+			if (!ShapeParticlesValues[i].thisParticle.IsAlive())
 			{
 				// Colour is set before Play so the new particles take it.
-				ShapeParticlesValues[num].thisParticle.startColor = color;
-				ShapeParticlesValues[num].thisGO.SetActive(true);
-				ShapeParticlesValues[num].thisTransform.position = position;
-				ShapeParticlesValues[num].thisParticle.Play();
-				flag = false;
+				ShapeParticlesValues[i].thisParticle.startColor = color;
+				ShapeParticlesValues[i].thisGO.SetActive(true);
+				ShapeParticlesValues[i].thisTransform.position = position;
+				ShapeParticlesValues[i].thisParticle.Play();
+				allBusy = false;
 				break;
 			}
 		}
-		if (!flag)
+		if (!allBusy)
 		{
 			return;
 		}
@@ -120,7 +120,7 @@ public class Particles_Manager : MonoBehaviour
 
 	public void PlayDiamondParticle(Vector3 position)
 	{
-		bool flag = true;
+		bool allBusy = true;
 		// Like the other two, this checks every slot in order, so it always finds an idle one if
 		// any exists.
 		for (int i = 0; i < DiamondParticleValues.Length; i++)
@@ -130,11 +130,11 @@ public class Particles_Manager : MonoBehaviour
 				DiamondParticleValues[i].thisGO.SetActive(true);
 				DiamondParticleValues[i].thisTransform.position = position;
 				DiamondParticleValues[i].thisParticle.Play();
-				flag = false;
+				allBusy = false;
 				break;
 			}
 		}
-		if (!flag)
+		if (!allBusy)
 		{
 			return;
 		}

@@ -33,7 +33,7 @@ public class Protection_Manager : MonoBehaviour
 
 	public void DestroyProtectionText()
 	{
-		Object.Destroy(neverDieText.gameObject);
+		Destroy(neverDieText.gameObject);
 	}
 
 	private void StopNeverDieParticle()
@@ -45,7 +45,7 @@ public class Protection_Manager : MonoBehaviour
 	{
 		// Coroutines cannot start on an inactive object, so the label is left as it is in that
 		// case.
-		if (base.gameObject.activeInHierarchy)
+		if (gameObject.activeInHierarchy)
 		{
 			// Restarting by name stops a fade already running; the string must match the method
 			// name.
