@@ -1,7 +1,3 @@
-using UnityEngine;
-using DG.Tweening;
-using TMPro;
-
 /// <summary>
 /// These values are compared with == against saved difficulty strings, so changing one stops it
 /// matching saved data.

@@ -634,16 +634,16 @@ public class GameController : MonoBehaviour
 
 			float playerScore = playerReferencesManager.upgradeManager.exp;
 			int counter = 0;
-			bool playerdAdded = false;
+			bool playerAdded = false;
 
 			foreach (KeyValuePair<string, AIMovement> pair in items) 
 			{
 				AIMovement aimove = pair.Value;
 
 				if(playerScore >= aimove.referencesManager.upgradeManager.exp 
-					&& !playerdAdded) 
+					&& !playerAdded) 
 				{
-					playerdAdded = true;
+					playerAdded = true;
 					playersTexts[counter].text = playerReferencesManager.playerMovement.displayName + " [" + PrettyScore.BeautifyScore(playerScore) + "]";
 					counter += 1;
 
@@ -665,7 +665,7 @@ public class GameController : MonoBehaviour
 			}
 
 			// A player below every listed AI is placed last if there is room.
-			if(!playerdAdded && counter < 10) 
+			if(!playerAdded && counter < 10) 
 			{
 				playersTexts[counter].text = playerReferencesManager.playerMovement.displayName + " [" + PrettyScore.BeautifyScore(playerScore) + "]";
 				counter += 1;
@@ -698,16 +698,16 @@ public class GameController : MonoBehaviour
 
 			float playerScore = playerReferencesManager.upgradeManager.exp;
 			int counter = 0;
-			bool playerdAdded = false;
+			bool playerAdded = false;
 
 			foreach (KeyValuePair<int, PlayerInfo> pair in items) 
 			{
 				PlayerInfo playerIn = pair.Value;
 
-				if(!playerdAdded 
+				if(!playerAdded 
 					&& playerScore >= playerIn.referencesManager.upgradeManager.exp) 
 				{
-					playerdAdded = true;
+					playerAdded = true;
 					playersTexts[counter].text = NetworkUtils.localPlayerName + " [" + PrettyScore.BeautifyScore(playerScore) + "]";
 					counter += 1;
 					
@@ -726,7 +726,7 @@ public class GameController : MonoBehaviour
 				}
 			}
 				
-			if(!playerdAdded && counter < 10) 
+			if(!playerAdded && counter < 10) 
 			{
 				playersTexts[counter].text = NetworkUtils.localPlayerName + " [" + PrettyScore.BeautifyScore(playerScore) + "]";
 				counter += 1;

@@ -66,7 +66,7 @@ public class MessageHandler : MonoBehaviour {
         Vector3 spawnPosition = gc.playerReferencesManager.thisTr.position;
         float spawnRotationY = gc.playerReferencesManager.thisTr.rotation.eulerAngles.y;
         // The cast truncates toward zero, so an exp of 12.9 is sent as 12.
-        int expection = (int)gc.playerReferencesManager.upgradeManager.exp;
+        int exp = (int)gc.playerReferencesManager.upgradeManager.exp;
         
         // A fresh join always announces no parent upgrade and buff -1, whatever state the local
         // player had before.
@@ -77,7 +77,7 @@ public class MessageHandler : MonoBehaviour {
 
         // Sent only after the listeners are registered, so the server's replies to the join are
         // not missed.
-        mc.Send_UserJoined(NetworkUtils.localPlayerName, spawnPosition, spawnRotationY, expection, currentParentUpgrade, currentBuffId, bodyName, stars);
+        mc.Send_UserJoined(NetworkUtils.localPlayerName, spawnPosition, spawnRotationY, exp, currentParentUpgrade, currentBuffId, bodyName, stars);
     }
     // Use this for continuous processing
     void Update() {
@@ -166,8 +166,7 @@ public class MessageHandler : MonoBehaviour {
                         Vector3 spawnRotation = Vector3.up * objIn.GetFloat("ROTY");
                         float healthPercent = objIn.GetFloat("HEALTH.PERCENT");
                         
-                        // GetInt already returns int; the cast has no effect.
-                        int exp = (int)objIn.GetInt("EXP");
+                        int exp = objIn.GetInt("EXP");
                         bool isProtected = objIn.GetBool("IS.PROTECTED");
                         string upgradeName = objIn.GetUtfString("UPGRADE.NAME");
                         int bufId = objIn.GetInt("BUFF.ID");
@@ -364,7 +363,7 @@ public class MessageHandler : MonoBehaviour {
                     int enemieId = objIn.GetInt("ENEMY.ID");
                     Vector3 spawnPosition = new Vector3(objIn.GetFloat("POSX"), 0, objIn.GetFloat("POSZ"));
                     Vector3 spawnRotation = Vector3.up * objIn.GetFloat("ROTY");
-                    int exp = (int)objIn.GetInt("EXP");
+                    int exp = objIn.GetInt("EXP");
                     string upgradeName = objIn.GetUtfString("UPGRADE.NAME");
                     int bufId = objIn.GetInt("BUFF.ID");
 

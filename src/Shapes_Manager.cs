@@ -137,15 +137,15 @@ public class Shapes_Manager : MonoBehaviour {
         // Bounds are taken as half-extents, so x and z range symmetrically around the world
         // origin, and height is fixed at heightSpawn.
         do {
-            float i = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
-            float k = Random.Range(-gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
-            shape.transform.position = new Vector3(i, gameValues_Manager.heightSpawn, k);
+            float x = Random.Range(-gameValues_Manager.ReturnLevelBounds().x, gameValues_Manager.ReturnLevelBounds().x);
+            float z = Random.Range(-gameValues_Manager.ReturnLevelBounds().z, gameValues_Manager.ReturnLevelBounds().z);
+            shape.transform.position = new Vector3(x, gameValues_Manager.heightSpawn, z);
 
 
             // Each attempt tests a 6×6×6 box (half-extents 3) around the candidate spot against
             // spawnMask, triggers included. On a hit it retries in this loop with no limit, so a
             // level with no free spot never returns.
-        } while (Physics.CheckBox(shape.transform.position, Vector3.one*3f, Quaternion.identity, (int)gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide));
+        } while (Physics.CheckBox(shape.transform.position, Vector3.one*3f, Quaternion.identity, gameValues_Manager.spawnMask, QueryTriggerInteraction.Collide));
         shape.SetActive(true);
     }
 
@@ -153,39 +153,39 @@ public class Shapes_Manager : MonoBehaviour {
     /// Creates one shape from server data, named by its server ID. A repeated ID makes Add throw.
     /// An unmatched shapeType creates nothing.
     /// </summary>
-    public void MPInitSpawnShapes(ServerShape ServerShapes) {
-        Shapes shapeType = ServerShapes.shapeType;
+    public void MPInitSpawnShapes(ServerShape serverShape) {
+        Shapes shapeType = serverShape.shapeType;
         if (shapeType == Shapes.Cube) {
 
             GameObject _Cube = Instantiate(MPCube);
-            _Cube.name = ServerShapes.ID + string.Empty;
+            _Cube.name = serverShape.ID + string.Empty;
             _Cube.transform.SetParent(CubesParent.transform);
 
             MPShapesTakeDamage.Add(_Cube.name, _Cube.GetComponent<MPShapeTakeDamage>());
 
             // The server data is assigned before InitSetPosition, which runs on the newly assigned
             // shape.
-            MPShapesTakeDamage[_Cube.name].serverShape = ServerShapes;
+            MPShapesTakeDamage[_Cube.name].serverShape = serverShape;
             MPShapesTakeDamage[_Cube.name].InitSetPosition();
         }
         else if (shapeType == Shapes.Pyramid) {
             GameObject _Pyramid = Instantiate(MPPyramid);
-            _Pyramid.name = ServerShapes.ID + string.Empty;
+            _Pyramid.name = serverShape.ID + string.Empty;
             _Pyramid.transform.SetParent(PyramidsParent.transform);
 
             MPShapesTakeDamage.Add(_Pyramid.name, _Pyramid.GetComponent<MPShapeTakeDamage>());
 
-            MPShapesTakeDamage[_Pyramid.name].serverShape = ServerShapes;
+            MPShapesTakeDamage[_Pyramid.name].serverShape = serverShape;
             MPShapesTakeDamage[_Pyramid.name].InitSetPosition();
         }
         else if (shapeType == Shapes.IcoSphere) {
             GameObject _IcoSphere = Instantiate(MPIcoSphere);
-            _IcoSphere.name = ServerShapes.ID + string.Empty;
+            _IcoSphere.name = serverShape.ID + string.Empty;
             _IcoSphere.transform.SetParent(IcoSpheresParent.transform);
 
             MPShapesTakeDamage.Add(_IcoSphere.name, _IcoSphere.GetComponent<MPShapeTakeDamage>());
 
-            MPShapesTakeDamage[_IcoSphere.name].serverShape = ServerShapes;
+            MPShapesTakeDamage[_IcoSphere.name].serverShape = serverShape;
             MPShapesTakeDamage[_IcoSphere.name].InitSetPosition();
         }
     }
