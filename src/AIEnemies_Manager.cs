@@ -29,7 +29,7 @@ public class AIEnemies_Manager : MonoBehaviour
 		GameObject enemiesParent = new GameObject("Enemies Parent");
 		for (int i = 0; i < startAI; i++)
 		{
-			GameObject enemy = Object.Instantiate(EnemyAI);
+			GameObject enemy = Instantiate(EnemyAI);
 			// The IDs from 100 up go to the bots, made before any bullet or mob.
 			enemy.name = gameController.GetNextBulletID() + string.Empty;
 			enemy.transform.SetParent(enemiesParent.transform);
